@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Helper class to run Coroutine
+/// </summary>
+public class AsyncProcessor : MonoBehaviour
+{
+}
