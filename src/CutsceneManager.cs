@@ -10,7 +10,7 @@ public class CutsceneManager : MonoBehaviour
     private PlayerInfo _playerInfo;
 
     [Inject]
-    private TutorialLoadingScreen _loadingScreen;
+    private LoadingScreen _loadingScreen;
 
     [SerializeField]
     private CanvasGroup _storyCanvasGroup;

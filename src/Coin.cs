@@ -1,0 +1,7 @@
+public enum Coin
+{
+    Small,
+    Medium,
+    Big,
+    Extra
+}

@@ -1,0 +1,5 @@
+public interface IEnemyManager
+{
+    Enemy GetEnemy();
+    void UnlockEnemy();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Raised when the game is paused or resumed; args: bool paused.
+/// </summary>
+public interface IPauseGame
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Raised when the coins change; args: int coins.
+/// </summary>
+public interface IUpdateCoins
+{
+}

@@ -1,0 +1,8 @@
+public enum ItemType
+{
+    Vault,
+    DoorButton,
+    BridgeButton,
+    Teleport,
+    GameOverTarget
+}

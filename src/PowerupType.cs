@@ -1,0 +1,6 @@
+public enum PowerupType
+{
+    Shield,
+    Sprint,
+    EMP
+}

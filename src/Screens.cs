@@ -1,0 +1,12 @@
+public enum Screens
+{
+    MainMenu,
+    LevelSelection,
+    Shop,
+    Loading,
+    HUD,
+    Pause,
+    GameOver,
+    NewPowerup,
+    EndGame
+}
