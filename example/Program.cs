@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 public static class Program
 {
     private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
-    private static string _scene;
+    private static Transform _sceneRoot;
 
     public static void Main(string[] args)
     {
@@ -28,7 +28,6 @@ public static class Program
     {
         Scenes.Register();
         PlayerPrefs.DeleteAll();
-        _scene = null;
         Engine.LoadScene(scene);
         ReportScene();
     }
@@ -83,8 +82,10 @@ public static class Program
 
     private static void ReportScene()
     {
-        var scene = SceneManager.GetActiveScene().name;
-        if (scene != _scene) Console.WriteLine("scene: " + (_scene = scene));
+        var root = Object.FindObjectOfType<Transform>();
+        if (root == _sceneRoot) return;
+        _sceneRoot = root;
+        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
     }
 
     private static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no active object named " + name);
@@ -114,7 +115,7 @@ public static class Program
     private static object Argument(string text, Type type) =>
         typeof(Component).IsAssignableFrom(type) ? Find(text).GetComponent(type)
         : type.IsEnum ? Enum.Parse(type, text)
-        : Convert.ChangeType(text, type, Invariant);
+        : Convert.ChangeType(text.Trim('"'), type, Invariant);
 
     /// <summary>A finger put down on the player, moved through the points a small step a frame, and lifted.</summary>
     private static void Drag(Vector3[] points)

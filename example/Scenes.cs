@@ -127,9 +127,9 @@ public static class Scenes
         Set(bridge.GetComponent<Bridge>(), ("bridge", plank.transform));
         Make("BridgeButton", -1.5f, 0.5f, typeof(Animator), typeof(BridgeButton)).GetComponent<BridgeButton>().bridge = bridge.GetComponent<Bridge>();
 
-        var teleport = Make("Teleport", -0.5f, -2.5f, typeof(Teleport));
-        var pad1 = Make("TeleportPad1", -0.5f, -2.5f).transform;
-        var pad2 = Make("TeleportPad2", 3.5f, -2.5f).transform;
+        var teleport = Make("Teleport", -5.5f, 1.5f, typeof(Teleport));
+        var pad1 = Make("TeleportPad1", -5.5f, 1.5f).transform;
+        var pad2 = Make("TeleportPad2", 5.5f, 1.5f).transform;
         pad1.parent = pad2.parent = teleport.transform;
         Set(teleport.GetComponent<Teleport>(), ("_teleport01", pad1), ("_teleport02", pad2));
         Make("GameOverTarget", 6.5f, 3.5f, typeof(GameOverTarget)).tag = "GameOverTarget";
@@ -219,7 +219,7 @@ public static class Scenes
     private static GameObject EnemyPrefab()
     {
         var enemy = Prefab("Enemy", "Untagged", "Default", typeof(Animator), typeof(AudioSource), typeof(Enemy));
-        enemy.GetComponent<Animator>().AddEvent("Shoot", "SpawnBullet", 1.5f);
+        enemy.GetComponent<Animator>().AddEvent("Shoot", "SpawnBullet", 3f);
         return enemy;
     }
 
@@ -228,7 +228,7 @@ public static class Scenes
         var bullet = Prefab("Bullet", "Bullet", "Default", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(Bullet));
         bullet.GetComponent<BoxCollider2D>().size = new Vector2(0.25f, 0.25f);
         bullet.GetComponent<Animator>().AddEvent("Hit", "Destroy", 0.25f);
-        Set(bullet.GetComponent<Bullet>(), ("force", 5f));
+        Set(bullet.GetComponent<Bullet>(), ("force", 4f));
         return bullet;
     }
 
@@ -275,6 +275,7 @@ public static class Scenes
     {
         var go = new GameObject(name, components.Prepend(typeof(RectTransform)).Append(typeof(T)).Distinct().ToArray());
         go.transform.parent = parent?.transform;
+        go.transform.localPosition = new Vector3();
         return go.GetComponent<T>();
     }
 
