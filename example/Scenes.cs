@@ -112,20 +112,22 @@ public static class Scenes
         Make("PlayerStartPosition", -6.5f, -1.5f).tag = "PlayerStartPosition";
         Make("EnemyStartPosition", 0f, 4.5f).tag = "EnemyStartPosition";
         for (var x = -7.5f; x <= 7.5f; x++) Wall(x, -3.5f);
-        foreach (var y in new[] { -2.5f, -1.5f, 0.5f, 1.5f, 2.5f }) Wall(-3.5f, y);
+        for (var y = -2.5f; y <= 2.5f; y++) Wall(1.5f, y);
+        Wall(-3.5f, -2.5f);
+        Wall(-3.5f, -1.5f);
 
         Make("Vault", -5.5f, -1.5f, typeof(AudioSource), typeof(Vault));
         Make("DoorButton", -6.5f, 0.5f, typeof(Animator), typeof(AudioSource), typeof(DoorButton))
             .GetComponent<AudioSource>().clip = new AudioClip { name = "DoorButtonSound", length = 0.5f };
         Make("Door", -3.5f, -0.5f, typeof(Animator), typeof(BoxCollider2D), typeof(Door)).layer = LayerMask.NameToLayer("Wall");
 
-        var bridge = Make("Bridge", 1.5f, -0.5f, typeof(BoxCollider2D), typeof(Bridge));
+        var bridge = Make("Bridge", -3.5f, 1.5f, typeof(BoxCollider2D), typeof(Bridge));
         bridge.layer = LayerMask.NameToLayer("Hole");
-        bridge.GetComponent<BoxCollider2D>().size = new Vector2(1, 7);
-        var plank = Make("BridgePlank", 1.5f, -1.5f);
+        bridge.GetComponent<BoxCollider2D>().size = new Vector2(1, 3);
+        var plank = Make("BridgePlank", -3.5f, 0.5f);
         plank.transform.parent = bridge.transform;
         Set(bridge.GetComponent<Bridge>(), ("bridge", plank.transform));
-        Make("BridgeButton", -1.5f, 0.5f, typeof(Animator), typeof(BridgeButton)).GetComponent<BridgeButton>().bridge = bridge.GetComponent<Bridge>();
+        Make("BridgeButton", -4.5f, 2.5f, typeof(Animator), typeof(BridgeButton)).GetComponent<BridgeButton>().bridge = bridge.GetComponent<Bridge>();
 
         var teleport = Make("Teleport", -5.5f, 1.5f, typeof(Teleport));
         var pad1 = Make("TeleportPad1", -5.5f, 1.5f).transform;
@@ -219,7 +221,7 @@ public static class Scenes
     private static GameObject EnemyPrefab()
     {
         var enemy = Prefab("Enemy", "Untagged", "Default", typeof(Animator), typeof(AudioSource), typeof(Enemy));
-        enemy.GetComponent<Animator>().AddEvent("Shoot", "SpawnBullet", 3f);
+        enemy.GetComponent<Animator>().AddEvent("Shoot", "SpawnBullet", 4f);
         return enemy;
     }
 
