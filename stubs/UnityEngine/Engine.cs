@@ -100,6 +100,7 @@ namespace UnityEngine
             invokes.Clear();
             coroutines.Clear();
             toStart.Clear();
+            _loading = null;
             DG.Tweening.Tween.KillAll();
             activeScene = name;
             scenes[name]();
@@ -112,8 +113,9 @@ namespace UnityEngine
         /// <summary>Wakes (Awake, OnEnable, Start to come) or disables an object and its active children.</summary>
         internal static void Life(GameObject go, bool enable)
         {
-            foreach (var behaviour in go.components.OfType<MonoBehaviour>().ToList())
+            foreach (var behaviour in go.components.OfType<MonoBehaviour>().Where(b => b.live != enable).ToList())
             {
+                behaviour.live = enable;
                 if (!enable)
                 {
                     if (behaviour.enabled) Send(behaviour, "OnDisable");
@@ -227,6 +229,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken;
+        internal bool live;
         internal bool started;
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
