@@ -537,8 +537,8 @@ public class Player : MonoBehaviour
 
     private void OnGameOver(object sender, object args)
     {
-        // The event argument carries the game over flag as a bool.
-        _isGameOver = (bool)args;
+        // The event argument is the win flag; a game over ends play either way.
+        _isGameOver = true;
         PauseMovement();
     }
 

@@ -39,8 +39,6 @@ namespace Zenject
             return binder;
         }
 
-        public T Resolve<T>() => (T)Resolve(typeof(T));
-
         public object Resolve(Type type) =>
             _bindings.TryGetValue(type, out var binder) ? binder.Get() : throw new InvalidOperationException("Unable to resolve '" + type.Name + "'");
 

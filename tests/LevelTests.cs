@@ -124,8 +124,9 @@ public class LevelTests
         Game.Do("drag -6.5,-1.5 -6.5,-2.5 -4.5,-2.5", "wait 2");
         Assert.Equal(0, Game.Count<Bullet>());
         Assert.Equal("", Game.Text("LevelText"));
-        Game.Do("wait 5");
+        Game.Do("wait 5", "drag -4.5,-2.5 -6.5,-2.5", "wait 1");
         Assert.Equal("Restart", Game.Text("LevelText"));
+        Assert.Equal(new Vector2(-4.5f, -2.5f), Game.Pos("Player"));
         Assert.Equal(1f, Game.Alpha("GameOver"));
         Game.Do("call GameOverScreen.LevelAction", "wait 1");
         Assert.Equal("", Game.Text("LevelText"));
