@@ -221,7 +221,9 @@ public static class Scenes
     private static GameObject EnemyPrefab()
     {
         var enemy = Prefab("Enemy", "Untagged", "Default", typeof(Animator), typeof(AudioSource), typeof(Enemy));
-        enemy.GetComponent<Animator>().AddEvent("Shoot", "SpawnBullet", 4f);
+        var animator = enemy.GetComponent<Animator>();
+        animator.AddEvent("Shoot", "SpawnBullet", 4f);
+        animator.AddOverride("EMP");
         return enemy;
     }
 

@@ -163,7 +163,9 @@ public class LevelTests
         Game.Do("drag -6.5,-1.5 -6.5,-2.5 -4.5,-2.5", "wait 1");
         Assert.Equal(x, Game.Pos("Enemy").x);
         Assert.Equal("1", Game.Text("SprintQnty"));
-        Game.Do("wait 3.5", "call HUDScreen.SelectEMP", "call HUDScreen.SelectSprint", "drag -4.5,-2.5 -6.5,-2.5 -6.5,-0.5", "wait 0.55");
+        Game.Do("wait 2.5");
+        Assert.Equal(0, Game.Count<Bullet>());
+        Game.Do("wait 1", "call HUDScreen.SelectEMP", "call HUDScreen.SelectSprint", "drag -4.5,-2.5 -6.5,-2.5 -6.5,-0.5", "wait 0.55");
         Assert.NotEqual(x, Game.Pos("Enemy").x);
         Assert.Equal(new Vector2(-6.5f, -0.5f), Game.Pos("Player"));
     }

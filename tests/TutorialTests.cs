@@ -23,7 +23,7 @@ public class TutorialTests
         Game.Do("wait 0.2");
         Assert.True(Game.Get<Text>("SkipText").enabled);
         Game.Do("wait 4.5");
-        Assert.Contains("Cutscene Completed", Game.Log);
+        Assert.Single(Game.Log.Split('\n'), line => line.StartsWith("Cutscene Completed"));
         Assert.Null(GameObject.Find("SkipText"));
         Assert.Equal(1f, Game.Alpha("Story"));
         Game.Do("wait 4.3");

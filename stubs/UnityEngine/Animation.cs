@@ -15,6 +15,7 @@ namespace UnityEngine
         }
 
         private readonly List<(string parameter, string method, float length)> _events = new List<(string, string, float)>();
+        private readonly List<string> _overrides = new List<string>();
         private Dictionary<string, float> _values;
         private List<Running> _running;
 
@@ -22,6 +23,9 @@ namespace UnityEngine
 
         /// <summary>Host: the clip that the parameter starts calls the method by name when it ends.</summary>
         public void AddEvent(string parameter, string method, float length) => _events.Add((parameter, method, length));
+
+        /// <summary>Host: while the parameter is on, its state takes over and the other clips hold where they are.</summary>
+        public void AddOverride(string parameter) => _overrides.Add(parameter);
 
         public bool GetBool(string name) => GetFloat(name) != 0;
         public float GetFloat(string name) => _values != null && _values.TryGetValue(name, out var v) ? v : 0;
@@ -50,8 +54,10 @@ namespace UnityEngine
         void ITick.Tick(float deltaTime)
         {
             if (!enabled || speed == 0 || _running == null) return;
+            var held = _overrides.Any(GetBool);
             foreach (var run in _running.ToList())
             {
+                if (held && !_overrides.Contains(run.parameter)) continue;
                 run.left -= deltaTime * speed;
                 if (run.left > 1e-4f) continue;
                 if (run.repeat) run.left += run.length;

@@ -18,7 +18,7 @@ namespace UnityEngine.Video
 
         void ITick.Tick(float deltaTime)
         {
-            if (!enabled || _time >= length) return;
+            if (!enabled || _time >= length - 1e-4) return;
             _time += deltaTime;
             if (_time >= length - 1e-4) loopPointReached?.Invoke(this);
         }
