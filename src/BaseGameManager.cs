@@ -10,7 +10,7 @@ public abstract class BaseGameManager : IGameManager
 {
     [Inject] private PlayerManager _playerManager;
     [Inject] private IEnemyManager _enemyManager;
-    [Inject] protected LevelManager _levelManager;
+    [Inject] private LevelManager _levelManager;
 
     private bool _isPaused;
 

@@ -23,6 +23,6 @@ public class TutorialGameManager : BaseGameManager
 
     public void SkipTutorial()
     {
-        _levelManager.LoadMenu();
+        BackToMainMenu();
     }
 }

@@ -12,6 +12,10 @@ using Xunit;
 /// <summary>Drives the example's commands and reads what the scene then holds.</summary>
 public static class Game
 {
+    /// <summary>Level paths: from the start to the first teleport pad, and from the second pad to the target.</summary>
+    public const string ToTeleport = "drag -6.5,-1.5 -6.5,0.5 -6.5,1.5 -5.5,1.5";
+    public const string ToTarget = "drag 5.5,1.5 5.5,2.5 6.5,2.5 6.5,3.5";
+
     private static readonly StringWriter Output = new StringWriter();
 
     static Game()

@@ -8,9 +8,6 @@ using Object = UnityEngine.Object;
 
 public class LevelTests
 {
-    private const string ToTeleport = "drag -6.5,-1.5 -6.5,0.5 -6.5,1.5 -5.5,1.5";
-    private const string ToTarget = "drag 5.5,1.5 5.5,2.5 6.5,2.5 6.5,3.5";
-
     [Fact]
     public void LevelStartsWithTheGridAndUnlocksAfterTheCinematic()
     {
@@ -94,9 +91,9 @@ public class LevelTests
     [Fact]
     public void TeleportAndTargetWinTheLevelAndOpenTheNext()
     {
-        Game.Start("Level_1", "wait 3.1", ToTeleport, "wait 2");
+        Game.Start("Level_1", "wait 3.1", Game.ToTeleport, "wait 2");
         Assert.Equal(Game.Pos("TeleportPad2"), Game.Pos("Player"));
-        Game.Do(ToTarget, "wait 2");
+        Game.Do(Game.ToTarget, "wait 2");
         Assert.Equal("Next Level", Game.Text("LevelText"));
         Assert.Equal(1f, Game.Alpha("GameOver"));
         Game.Do("call GameOverScreen.LevelAction", "wait 1");
@@ -108,7 +105,7 @@ public class LevelTests
     [Fact]
     public void LastLevelWinShowsTheEndOfTheGame()
     {
-        Game.Start("Level_12", "wait 3.1", ToTeleport, "wait 2", ToTarget, "wait 2", "call GameOverScreen.LevelAction", "wait 1");
+        Game.Start("Level_12", "wait 3.1", Game.ToTeleport, "wait 2", Game.ToTarget, "wait 2", "call GameOverScreen.LevelAction", "wait 1");
         Assert.Equal("Level_12", Game.Scene);
         Assert.Equal(1f, Game.Alpha("EndGame"));
         Game.Do("call EndGame.LoadMenu", "wait 1");

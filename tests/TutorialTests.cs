@@ -5,9 +5,6 @@ using Xunit;
 
 public class TutorialTests
 {
-    private const string ToTeleport = "drag -6.5,-1.5 -6.5,0.5 -6.5,1.5 -5.5,1.5";
-    private const string ToTarget = "drag 5.5,1.5 5.5,2.5 6.5,2.5 6.5,3.5";
-
     /// <summary>The tutorial from the main menu, up to its first level with the tutorial screen hidden.</summary>
     private static void TutorialLevel1(params string[] commands)
     {
@@ -23,7 +20,7 @@ public class TutorialTests
         Game.Do("wait 0.2");
         Assert.True(Game.Get<Text>("SkipText").enabled);
         Game.Do("wait 4.5");
-        Assert.Single(Game.Log.Split('\n'), line => line.StartsWith("Cutscene Completed"));
+        Assert.Single(Regex.Matches(Game.Log, "Cutscene Completed"));
         Assert.Null(GameObject.Find("SkipText"));
         Assert.Equal(1f, Game.Alpha("Story"));
         Game.Do("wait 4.3");
@@ -60,11 +57,11 @@ public class TutorialTests
     [Fact]
     public void TutorialWinsLeadThroughItsLevelsBackToTheMenu()
     {
-        TutorialLevel1("call TutorialScreen.Hide", "wait 0.6", ToTeleport, "wait 2", ToTarget, "wait 2");
+        TutorialLevel1("call TutorialScreen.Hide", "wait 0.6", Game.ToTeleport, "wait 2", Game.ToTarget, "wait 2");
         Assert.Equal("Next Level", Game.Text("LevelText"));
         Game.Do("call TutorialGameOverScreen.LevelAction", "wait 1");
         Assert.Equal("TutorialLevel_2", Game.Scene);
-        Game.Do("call TutorialScreen.Hide", "wait 0.6", ToTeleport, "wait 2", ToTarget, "wait 2", "call TutorialGameOverScreen.LevelAction", "wait 1");
+        Game.Do("call TutorialScreen.Hide", "wait 0.6", Game.ToTeleport, "wait 2", Game.ToTarget, "wait 2", "call TutorialGameOverScreen.LevelAction", "wait 1");
         Assert.Equal("MainMenu", Game.Scene);
     }
 
