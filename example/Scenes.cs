@@ -224,7 +224,10 @@ public static class Scenes
         var animator = enemy.GetComponent<Animator>();
         animator.AddEvent("Shoot", "SpawnBullet", 4f);
         animator.AddOverride("EMP");
-        return enemy;
+        var spawn = new GameObject("BulletSpawnPos").transform;
+        spawn.parent = enemy.transform;
+        spawn.localPosition = new Vector3(0, -0.5f);
+        return Engine.Prefab(enemy);
     }
 
     private static GameObject BulletPrefab()

@@ -48,7 +48,7 @@ public class AuthManager
             // ContinueWith with the default scheduler may run this callback off Unity's main
             // thread, so it only logs and writes _error.
             _auth.CreateUserWithEmailAndPasswordAsync(username, password).ContinueWith(task => {
-                if (task.IsCanceled) {
+                if (task.IsCanceled || task.IsFaulted) {
                     Debug.LogError("CreateUser Error:" + task.Exception);
                     
                     _error = "CreateUser Error:" + task.Exception;
@@ -84,7 +84,7 @@ public class AuthManager
                     if (task.Exception.InnerExceptions.Count > 0) {
                         _error = "Sign In: " + task.Exception;
                     }
-                   
+                    return;
                 }
 
                 FirebaseUser newUser = task.Result;

@@ -23,6 +23,7 @@ public class Enemy : MonoBehaviour {
 
     private bool _canShoot;
     private bool _canMove;
+    private bool _isUnlocked;
 
     private List<Bullet> _bullets;
 
@@ -50,9 +51,8 @@ public class Enemy : MonoBehaviour {
     public void Construct(Vector3 pos, Quaternion quaternion, Transform parent) {
         _animator = GetComponent<Animator>();
         _audioSource = GetComponent<AudioSource>();
-        // GetComponentInChildren also searches this object itself, so this can return the enemy's
-        // own transform rather than a child.
-        _bulletSpawnPos = GetComponentInChildren<Transform>();
+        // The first child marks where bullets leave the enemy.
+        _bulletSpawnPos = transform.GetChild(0);
         _bulletContainer = new GameObject("Bullet Container").transform;
         _transform = transform;
 
@@ -67,6 +67,7 @@ public class Enemy : MonoBehaviour {
     }
 
     public void UnlockEnemyMovement() {
+        _isUnlocked = true;
         _canMove = true;
     }
 
@@ -138,6 +139,11 @@ public class Enemy : MonoBehaviour {
         PauseEnemyMovement();
     }
     private void UnpauseEnemy() {
+        // Before the unlock, pausing only stopped the animator, so only that starts again.
+        if (!_isUnlocked) {
+            _animator.speed = 1f;
+            return;
+        }
         _canMove = true;
         _canShoot = true;
         PauseShooting();

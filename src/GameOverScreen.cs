@@ -16,6 +16,8 @@ public class GameOverScreen : GUIScreen
 
     private void Awake()
     {
+        base.Awake();
+
         _animator = GetComponentInChildren<Animator>();
         _canvasGroup = GetComponent<CanvasGroup>();
 

@@ -24,6 +24,8 @@ public class LevelSelectionScreen : GUIScreen
     
     private void Awake()
     {
+        base.Awake();
+
         _currentWorld = 0;
         _canTween = true;
 

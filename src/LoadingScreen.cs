@@ -49,7 +49,12 @@ public class LoadingScreen : GUIScreen
 
         loadingBar.fillAmount = _asyncOperation.progress;
         
-        yield return _asyncOperation.isDone;
+        // Progress stops at 0.9 while activation is held back, so that is where loading is done.
+        while (_asyncOperation.progress < 0.9f)
+        {
+            yield return null;
+            loadingBar.fillAmount = _asyncOperation.progress;
+        }
 
         StopLoading();
     }

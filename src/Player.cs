@@ -237,7 +237,7 @@ public class Player : MonoBehaviour
     {
         _canInput = true;
 
-        _transform.DOPause();
+        _transform.DOKill();
 
         _markersManager.DestroyAllMarkers();
         ClearPath();

@@ -18,11 +18,11 @@ public class TextChangeColor : MonoBehaviour
     {
         if (selected)
         {
-            _text.color = _originalColor;
+            _text.color = selectedColor;
         }
         else
         {
-            _text.color = selectedColor;
+            _text.color = _originalColor;
         }
     }
 }

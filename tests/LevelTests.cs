@@ -4,6 +4,7 @@ using UnityEngine.Playables;
 using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
+using Zenject;
 using Object = UnityEngine.Object;
 
 public class LevelTests
@@ -11,7 +12,7 @@ public class LevelTests
     [Fact]
     public void LevelStartsWithTheGridAndUnlocksAfterTheCinematic()
     {
-        Game.Start("Level_1", "wait 0.1", "drag -6.5,-1.5 -5.5,-1.5", "wait 0.5");
+        Game.Start("Level_1", "wait 0.1", "call PauseScreen.PauseGame", "call PauseScreen.UnpauseGame", "drag -6.5,-1.5 -5.5,-1.5", "wait 0.5");
         Assert.Equal(16 * 7 + 1, Game.Count<Cell>());
         Assert.Equal(new Vector2(-6.5f, -1.5f), Game.Pos("Player"));
         Assert.Equal(new Vector2(0f, 4.5f), Game.Pos("Enemy"));
@@ -21,6 +22,8 @@ public class LevelTests
         Assert.Same(GameObject.Find("Enemy"), director.GetGenericBinding(tracks[1]));
         Assert.Same(GameObject.Find("Player"), director.GetGenericBinding(tracks[2]));
         Assert.Same(GameObject.Find("Player"), director.GetGenericBinding(tracks[3]));
+        var screens = (UIManager)Object.FindObjectOfType<SceneContext>().Container.Resolve(typeof(UIManager));
+        Assert.Same(Game.Get<GameOverScreen>("GameOver"), screens.GetScreen<GameOverScreen>(Screens.GameOver));
         Game.Do("wait 2.5", "drag -6.5,-1.5 -5.5,-1.5", "wait 0.5");
         Assert.Equal(-5.5f, Game.Pos("Player").x);
         Assert.NotEqual(0f, Game.Pos("Enemy").x);
@@ -91,7 +94,7 @@ public class LevelTests
     [Fact]
     public void TeleportAndTargetWinTheLevelAndOpenTheNext()
     {
-        Game.Start("Level_1", "wait 3.1", Game.ToTeleport, "wait 2");
+        Game.Start("Level_1", "wait 3.1", Game.ToTeleport + " -5.5,2.5", "wait 2");
         Assert.Equal(Game.Pos("TeleportPad2"), Game.Pos("Player"));
         Game.Do(Game.ToTarget, "wait 2");
         Assert.Equal("Next Level", Game.Text("LevelText"));
@@ -117,6 +120,7 @@ public class LevelTests
     {
         Game.Start("Level_1", "wait 7.1");
         Assert.Equal(1, Game.Count<Bullet>());
+        Assert.InRange(Game.Pos("Bullet").y, 3f, Game.Pos("BulletSpawnPos").y);
         Assert.Equal(-6.5f, Game.Pos("Enemy").x, 0);
         Game.Do("drag -6.5,-1.5 -6.5,-2.5 -4.5,-2.5", "wait 2");
         Assert.Equal(0, Game.Count<Bullet>());

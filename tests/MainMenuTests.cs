@@ -91,6 +91,8 @@ public class MainMenuTests
         Assert.Contains("Firebase user created", Game.Log);
         Assert.Contains("signed in successfully", Game.Log);
         Assert.DoesNotContain("Player Name", Game.Log);
+        Game.Do("call AuthManager.SignUp test.player@mail.example YOUR_PASSWORD", "wait 0.1");
+        Assert.Contains("CreateUser Error", Game.Log);
     }
 
     [Fact]
@@ -124,7 +126,7 @@ public class MainMenuTests
         Game.Start("MainMenu", "wait 0.1");
         Game.Get<ButtonChangeColor>("PlayButton").OnPointerDown(null);
         Assert.Equal(Selected, Game.Get<Text>("PlayText").color);
-        Game.Do("press PlayButton", "call TextChangeColor.ChangeColor false", "wait 1");
+        Game.Do("press PlayButton", "call TextChangeColor.ChangeColor true", "wait 1");
         Assert.Equal(Color.white, Game.Get<Text>("PlayText").color);
         Assert.Equal(Color.black, Game.Get<Text>("MusicText").color);
         Assert.Equal(0f, Game.Pos("MainMenu").x, 2);
