@@ -119,9 +119,9 @@ public class AuthManager
                 if (task.IsCanceled) {
                     signInCompleted.SetCanceled();
                 } else if (task.IsFaulted) {
-                    foreach (var error in task.Exception.InnerExceptions)
+                    foreach (GoogleSignIn.SignInException error in task.Exception.InnerExceptions)
                     {
-                        Debug.Log("Task Error: [ErrorStatus]" + ((Google.GoogleSignIn.SignInException)(error)).Status + " / [Message]" +  ((Google.GoogleSignIn.SignInException)(error)).Message);
+                        Debug.Log("Task Error: [ErrorStatus]" + error.Status + " / [Message]" +  error.Message);
                     }
                 } else {
 

@@ -50,6 +50,6 @@ public class CellsManager
         // Offsets the extra cell by 0.1 in z, like the grid cells at z 0.1.
         position.z += 0.1f;
 
-        Transform cloneCell = _cellsFactory.Create(position, Quaternion.identity, _cellsContainer).transform;
+        _cellsFactory.Create(position, Quaternion.identity, _cellsContainer);
     }
 }

@@ -180,9 +180,7 @@ public class HUDScreen : GUIScreen
 
         if (PlayerPrefsManager.HasNewPowerupQnty())
         {
-            int newPowerupQnty = PlayerPrefsManager.GetNewPowerupQnty();
-            
-            SetNewPowerupQnty(newPowerupQnty);
+            SetNewPowerupQnty(PlayerPrefsManager.GetNewPowerupQnty());
             ShowNewPowerupWarning();
         }
             

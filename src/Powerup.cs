@@ -29,7 +29,6 @@ public class Powerup : MonoBehaviour {
     /// </summary>
     public int GetPrice()
     {
-        int result = int.Parse(powerupPrice.text);
-        return result;
+        return int.Parse(powerupPrice.text);
     }
 }
