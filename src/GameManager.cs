@@ -3,8 +3,6 @@ using Zenject;
 
 public class GameManager : BaseGameManager, IInitializable
 {
-    private const string LevelPrefix = "Level_";
-
     [Inject] private CinematicManager _cinematicManager;
     [Inject] private PlayerInfo _playerInfo;
     [Inject] private UIManager _uiManager;
@@ -17,7 +15,7 @@ public class GameManager : BaseGameManager, IInitializable
     /// </summary>
     public void Initialize()
     {
-        _level = int.Parse(SceneManager.GetActiveScene().name.Substring(LevelPrefix.Length));
+        _level = int.Parse(SceneManager.GetActiveScene().name.Substring(LevelManager.LevelPrefix.Length));
 
         _cinematicManager.StartIntroCinematic(UnlockGame);
     }
@@ -35,7 +33,7 @@ public class GameManager : BaseGameManager, IInitializable
 
     public override void NextLevel()
     {
-        LoadNextLevel(LevelPrefix + (_level + 1), ShowEndGame);
+        LoadNextLevel(LevelManager.LevelPrefix + (_level + 1), ShowEndGame);
     }
 
     private void ShowEndGame()

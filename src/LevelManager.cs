@@ -5,6 +5,8 @@ using Zenject;
 /// </summary>
 public class LevelManager : ILevelManager
 {
+    public const string LevelPrefix = "Level_";
+
     [Inject] private UIManager _uiManager;
 
     /// <summary>
@@ -12,7 +14,7 @@ public class LevelManager : ILevelManager
     /// </summary>
     public void SetLevelToLoad(string level)
     {
-        LoadLevel("Level_" + level);
+        LoadLevel(LevelPrefix + level);
     }
 
     public void PlayTutorial()
